@@ -185,6 +185,11 @@ public class GameManagerScript : MonoBehaviour
         Time.timeScale = 0f;
     }
 
+    void ShowAds()
+    {
+        AdManager.instance.ShowUnityAd();
+    }
+
 
     public void HomeMethod()
     {
