@@ -148,10 +148,6 @@ public class GameManagerScript : MonoBehaviour
         }
         if (PlayerPrefs.GetInt("Mode") == 1)
         {
-            if (CurrentLevel == PlayerPrefs.GetInt("Level") && PlayerPrefs.GetInt("Level") < 9)
-            {
-                PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level") + 1);
-            }
             // Advances the FPS unlock only when CurrentLevel minus 9 equals the saved FPS level;
             // for example CurrentLevel 12 matches LevelFPS 3. The unlock stops at 9.
             if (CurrentLevel - 9 == PlayerPrefs.GetInt("LevelFPS") && PlayerPrefs.GetInt("LevelFPS") < 9)
@@ -179,14 +175,13 @@ public class GameManagerScript : MonoBehaviour
         LevelFailPanel.SetActive(true);
         gameplaypanel.SetActive(false);
         trackpad.SetActive(false);
-        // Invoke runs on scaled time, so with the time scale set to zero just after, this call
-        // waits until time resumes.
-        Invoke("ShowAds", 3f);
+        StartCoroutine(ShowAds());
         Time.timeScale = 0f;
     }
 
-    void ShowAds()
+    IEnumerator ShowAds()
     {
+        yield return new WaitForSecondsRealtime(3f);
         AdManager.instance.ShowUnityAd();
     }
 

@@ -98,7 +98,7 @@ namespace UnityEngine
         internal void Resume()
         {
             foreach (var routine in routines.ToList())
-                if (!routine.MoveNext())
+                if (!(routine.Current is WaitForSecondsRealtime wait && wait.until > Time.realtime) && !routine.MoveNext())
                     routines.Remove(routine);
             foreach (var due in invokes.Where(i => i.time <= Time.time).ToList())
             {
@@ -117,6 +117,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.time += Time.frameTime * Time.timeScale;
+            Time.realtime += Time.frameTime;
             SceneManagement.SceneManager.Advance();
             var behaviours = Object.all.OfType<MonoBehaviour>().Where(b => b.gameObject.activeSelf).ToList();
             behaviours.ForEach(b => b.Frame());
@@ -128,7 +129,15 @@ namespace UnityEngine
     {
         internal const float frameTime = 0.25f;
         internal static float time;
+        internal static float realtime;
         public static float timeScale = 1f;
+    }
+
+    public class WaitForSecondsRealtime
+    {
+        internal readonly float until;
+
+        public WaitForSecondsRealtime(float time) => until = Time.realtime + time;
     }
 
     public static class PlayerPrefs

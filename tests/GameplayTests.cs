@@ -64,21 +64,24 @@ public class GameplayTests
     }
 
     [Fact]
-    public void LevelCompleteMethodUnlocksLevelBelowNineAndLevelFpsFromTheLevelMinusNine()
+    public void LevelCompleteMethodUnlocksLevelBelowNineInModeZeroAndLevelFpsFromTheLevelMinusNineInModeOne()
     {
         GameplayScene.Open("Mode=0", "SelectedLevel=4", "Level=4");
         Act("GameManagerScript.LevelCompleteMethod");
         Assert.True(Shown("complete"));
         Assert.Equal(5, PlayerPrefs.GetInt("Level"));
 
-        GameplayScene.Open("Mode=1", "SelectedLevelFPS=13", "Level=12", "LevelFPS=3");
+        GameplayScene.Open("Mode=1", "SelectedLevelFPS=13", "LevelFPS=3");
         Act("GameManagerScript.LevelCompleteMethod");
-        Assert.Equal(12, PlayerPrefs.GetInt("Level"));
         Assert.Equal(4, PlayerPrefs.GetInt("LevelFPS"));
+
+        GameplayScene.Open("Mode=1", "SelectedLevelFPS=5", "Level=4");
+        Act("GameManagerScript.LevelCompleteMethod");
+        Assert.Equal(4, PlayerPrefs.GetInt("Level"));
     }
 
     [Fact]
-    public void FailingStopsPlayKeepsCompleteOffAndShowsTheAdThreeSecondsAfterTimeResumes()
+    public void FailingStopsPlayKeepsCompleteOffAndShowsTheAdThreeSecondsLater()
     {
         GameplayScene.Open("Mode=0");
         Act("GameManager.levelfailmethod", "GameManagerScript.LevelFailMethod");
@@ -86,7 +89,7 @@ public class GameplayTests
         Assert.False(Shown("gameplay"));
         Assert.True(GameManagerScript.instance.failsound.isPlaying);
         Assert.Equal(0f, Time.timeScale);
-        Act("GameManager.levelcompletemethod", "frames 40", "GameManagerScript.ResumeMethod", "frames 10");
+        Act("GameManager.levelcompletemethod", "frames 9");
         Assert.False(Shown("complete"));
         Assert.DoesNotContain("Ad shown", log.ToString());
         Act("frames 2");
