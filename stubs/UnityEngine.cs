@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         bool started;
         readonly List<IEnumerator> routines = new List<IEnumerator>();
-        readonly List<(string method, float time)> invokes = new List<(string, float)>();
 
         /// <summary>
         /// Runs the routine up to its first yield; the player loop resumes it once a frame.
@@ -76,11 +75,6 @@ namespace UnityEngine
             if (routine.MoveNext())
                 routines.Add(routine);
         }
-
-        /// <summary>
-        /// Calls the named method once that much scaled time has passed.
-        /// </summary>
-        public void Invoke(string methodName, float time) => invokes.Add((methodName, Time.time + time));
 
         internal void Call(string method) =>
             GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.Invoke(this, null);
@@ -100,23 +94,17 @@ namespace UnityEngine
             foreach (var routine in routines.ToList())
                 if (!(routine.Current is WaitForSecondsRealtime wait && wait.until > Time.realtime) && !routine.MoveNext())
                     routines.Remove(routine);
-            foreach (var due in invokes.Where(i => i.time <= Time.time).ToList())
-            {
-                invokes.Remove(due);
-                Call(due.method);
-            }
         }
     }
 
     /// <summary>
     /// The player loop, stepped by the host: a pending scene load, then Start and Update, then
-    /// coroutines and due Invoke calls, for behaviours on active objects.
+    /// coroutines, for behaviours on active objects.
     /// </summary>
     public static class PlayerLoop
     {
         public static void Step()
         {
-            Time.time += Time.frameTime * Time.timeScale;
             Time.realtime += Time.frameTime;
             SceneManagement.SceneManager.Advance();
             var behaviours = Object.all.OfType<MonoBehaviour>().Where(b => b.gameObject.activeSelf).ToList();
@@ -128,7 +116,6 @@ namespace UnityEngine
     public static class Time
     {
         internal const float frameTime = 0.25f;
-        internal static float time;
         internal static float realtime;
         public static float timeScale = 1f;
     }
