@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
         while (!async.isDone)
         {
             if (loadingBar)
-                loadingBar.value = (async.progress);
+                loadingBar.value = async.progress;
             yield return null;
         }
     }
